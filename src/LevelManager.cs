@@ -128,6 +128,33 @@ public class LevelManager : MonoBehaviour
 
     private void DetectCorrectLevelNumber()
     {
+        for (int i = 0; i < SceneManager.sceneCount; i++)
+        {
+            string sceneName = SceneManager.GetSceneAt(i).name;
+            if (sceneName == "Game")
+            {
+                continue;
+            }
+
+            // The reverse of Awake: "Classic007" is Classic level 7, any other name a Custom level.
+            LevelName = sceneName;
+            int level;
+            if (sceneName.StartsWith("Classic") && int.TryParse(sceneName.Substring("Classic".Length), out level))
+            {
+                GameModeToPlay = GameMode.Classic;
+                LevelToPlay = level;
+            }
+            else if (sceneName.StartsWith("Extended") && int.TryParse(sceneName.Substring("Extended".Length), out level))
+            {
+                GameModeToPlay = GameMode.Extended;
+                LevelToPlay = level;
+            }
+            else
+            {
+                GameModeToPlay = GameMode.Custom;
+                CustomLevelNameToPlay = sceneName;
+            }
+        }
     }
 
     private void Update()

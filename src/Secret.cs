@@ -26,7 +26,7 @@ public class Secret : LevelObject
         secretName = tile.name.Remove(0, "Secret".Length);
         // Already found secrets (new or old) are removed at level load, so each secret can be
         // collected once per save.
-        if (DataManager.Instance.Secrets[secretName] != Secrets.SecretState.NOT_FOUND)
+        if (DataManager.Instance.Secrets[secretName] != Secrets.SecretState.NOT_FOUND_YET)
         {
             Destroy(gameObject);
         }
@@ -46,7 +46,7 @@ public class Secret : LevelObject
 
         Debug.Log("Secret found! " + secretName);
 
-        if (DataManager.Instance.Secrets[secretName] == Secrets.SecretState.NOT_FOUND)
+        if (DataManager.Instance.Secrets[secretName] == Secrets.SecretState.NOT_FOUND_YET)
         {
             // Marked NEW_FOUND rather than a final state, so other code can tell it was found this
             // session.
