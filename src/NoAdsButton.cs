@@ -30,7 +30,7 @@ public class NoAdsButton : MonoBehaviour
 		{
 			Instance = this;
 		}
-		else
+		else if (!_isWindowButton)
 		{
 			Destroy(gameObject);
 		}

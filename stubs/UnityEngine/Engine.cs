@@ -17,7 +17,8 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static int building;
 
-        internal static IEnumerable<GameObject> Live() => live.ToList();
+        /// <summary>Every object of the loaded scenes, in the order they were made.</summary>
+        public static IEnumerable<GameObject> Live() => live.ToList();
 
         /// <summary>
         /// Runs code that creates objects, then wakes them in the order they were created, as a
@@ -321,8 +322,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        private static T[] GetComponents<T>(this GameObject go) => go.components.OfType<T>().ToArray();
     }
 
     public class YieldInstruction

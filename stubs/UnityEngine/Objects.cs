@@ -172,10 +172,12 @@ namespace UnityEngine
             return default;
         }
 
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
+
         /// <summary>This object's components and those of its active children.</summary>
         public T[] GetComponentsInChildren<T>()
         {
-            var found = components.Where(c => !c.destroyed).OfType<T>().ToList();
+            var found = GetComponents<T>().ToList();
             foreach (Transform child in transform)
             {
                 if (child.gameObject.activeInHierarchy)
