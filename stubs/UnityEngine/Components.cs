@@ -259,7 +259,6 @@ namespace UnityEngine
         {
             var texture = new Texture2D(Screen.width, Screen.height);
             texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), texture.EncodeToPNG());
         }
     }

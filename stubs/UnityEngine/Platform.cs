@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public static string persistentDataPath
         {
-            get => _persistentDataPath ?? Path.Combine(Path.GetTempPath(), "cave-save");
+            get => Directory.CreateDirectory(_persistentDataPath ?? Path.Combine(Path.GetTempPath(), "cave-save")).FullName;
             set => _persistentDataPath = value;
         }
 
@@ -89,7 +89,6 @@ namespace UnityEngine
 
         private static void Save()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(FilePath, values.Select(p => p.Key + "\t" + p.Value));
         }
     }
