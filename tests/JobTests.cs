@@ -14,6 +14,8 @@ public class JobTests : Session
     private static LevelTorch[] Torches() =>
         Engine.Live().Select(go => go.GetComponent<LevelTorch>()).Where(t => t != null).OrderBy(t => -t.transform.position.y).ThenBy(t => t.transform.position.x).ToArray();
 
+    private static Transform Child(LevelTorch torch, int index) => torch.transform.Cast<Transform>().ElementAt(index);
+
     private static void Tap(string name)
     {
         Host.Touch(name);
@@ -224,19 +226,19 @@ public class JobTests : Session
         Data.ExtendedLevel = 2;
         Play(LevelManager.GameMode.Custom, 0, "Hub");
         Assert.True(Has("NoAdsButton"));
-        string Number(LevelTorch torch) => torch.transform.GetChild(0).GetComponent<TextMesh>().text;
+        string Number(LevelTorch torch) => Child(torch, 0).GetComponent<TextMesh>().text;
         var torches = Torches();
         Assert.Equal(new[] { "", "1", "2", "?" }, torches.Select(Number));
-        Assert.Equal(Color.red, torches[2].transform.GetChild(0).GetComponent<TextMesh>().color);
-        Assert.True(torches[2].transform.GetChild(1).gameObject.activeSelf);
-        Assert.True(torches[3].transform.GetChild(2).gameObject.activeSelf);
+        Assert.Equal(Color.red, Child(torches[2], 0).GetComponent<TextMesh>().color);
+        Assert.True(Child(torches[2], 1).gameObject.activeSelf);
+        Assert.True(Child(torches[3], 2).gameObject.activeSelf);
 
         Data.IsHavePowerOfLove = true;
         Data.IsCanBreakWalls = true;
         Play(LevelManager.GameMode.Custom, 0, "Hub");
         torches = Torches();
         Assert.Equal(new[] { "?", "1", "2", "" }, torches.Select(Number));
-        Assert.True(torches[0].transform.GetChild(3).gameObject.activeSelf);
+        Assert.True(Child(torches[0], 3).gameObject.activeSelf);
 
         Data.IsCanBreakWalls = false;
         Play(LevelManager.GameMode.Custom, 0, "Hub");

@@ -20,7 +20,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
         Linear,
         InOutQuad,
         OutQuad,
@@ -108,9 +107,14 @@ namespace DG.Tweening
         {
             elapsed = time;
             bool finished = loops > 0 && elapsed >= duration * loops;
-            int loop = duration <= 0 ? 0 : (int)(Math.Min(elapsed, duration * Math.Max(loops, 1) - 1e-6f) / duration);
-            float loopTime = finished ? duration : elapsed - loop * duration;
-            bool backwards = loopType == LoopType.Yoyo && (finished ? loops % 2 == 0 : loop % 2 == 1);
+            float loopTime = duration;
+            bool backwards = loopType == LoopType.Yoyo && loops % 2 == 0;
+            if (!finished && duration > 0)
+            {
+                int loop = (int)(elapsed / duration);
+                loopTime = elapsed - loop * duration;
+                backwards = loopType == LoopType.Yoyo && loop % 2 == 1;
+            }
             Render(backwards ? duration - loopTime : loopTime);
             if (finished && !complete)
             {
@@ -166,7 +170,6 @@ namespace DG.Tweening
             {
                 if (loopTime >= start)
                 {
-                    tween.complete = false;
                     tween.Goto(Math.Min(loopTime - start, tween.duration * Math.Max(tween.loops, 1)));
                 }
                 start += tween.duration * Math.Max(tween.loops, 1);
@@ -259,12 +262,8 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static void Kill(this Tween tween, bool complete = false)
+        public static void Kill(this Tween tween)
         {
-            if (complete && !tween.complete)
-            {
-                tween.Goto(tween.duration * Math.Max(tween.loops, 1));
-            }
             tween.killed = true;
             DOTween.tweens.Remove(tween);
         }
@@ -353,6 +352,6 @@ namespace DG.Tweening
             DOTween.Make(renderer, () => renderer.color, v => renderer.color = v, endValue, duration, Color.LerpUnclamped);
 
         /// <summary>Kills the tweens of this target; returns how many.</summary>
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
+        public static int DOKill(this Component target) => DOTween.Kill(target);
     }
 }

@@ -38,16 +38,14 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-
-        public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
 
-        public override Bounds bounds => new Bounds(transform.position + (Vector3)offset, size);
+        public override Bounds bounds => new Bounds(transform.position, size);
     }
 
     public struct RaycastHit2D
@@ -135,9 +133,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1f;
-
         public bool isPlaying { get; private set; }
 
         /// <summary>The last clip played once, and at what volume.</summary>
@@ -172,10 +167,14 @@ namespace UnityEngine
         RGBA32,
     }
 
-    /// <summary>Holds RGBA pixels; reading the screen gives opaque black, since nothing is drawn.</summary>
+    /// <summary>
+    /// Holds RGBA pixels. Reading the screen gives opaque black, since nothing is drawn, and takes
+    /// effect on the texture at Apply.
+    /// </summary>
     public class Texture2D : Object
     {
-        private readonly Color[] pixels;
+        private Color[] pixels;
+        private readonly Color[] read;
 
         public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = false)
         {
@@ -183,6 +182,7 @@ namespace UnityEngine
             this.height = height;
             this.format = format;
             pixels = new Color[width * height];
+            read = new Color[width * height];
         }
 
         public int width { get; }
@@ -195,14 +195,14 @@ namespace UnityEngine
             {
                 for (int x = 0; x < (int)source.width && destX + x < width; x++)
                 {
-                    pixels[(destY + y) * width + destX + x] = Color.black;
+                    read[(destY + y) * width + destX + x] = Color.black;
                 }
             }
         }
 
-        /// <summary>There is no graphics card to upload to: the pixels stay as they are.</summary>
         public void Apply()
         {
+            pixels = (Color[])read.Clone();
         }
 
         /// <summary>A valid PNG of the pixels: 8-bit RGBA, rows top first, no filter.</summary>
@@ -259,6 +259,7 @@ namespace UnityEngine
         {
             var texture = new Texture2D(Screen.width, Screen.height);
             texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+            texture.Apply();
             File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), texture.EncodeToPNG());
         }
     }

@@ -463,7 +463,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; set; } = 1f / 60f;
+        public static float deltaTime { get; } = 1f / 60f;
         public static int frameCount { get; internal set; }
     }
 

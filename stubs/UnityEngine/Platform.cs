@@ -145,7 +145,6 @@ namespace UnityEngine
         None,
         Space,
         Escape,
-        Return,
         RightArrow,
         LeftArrow,
         UpArrow,
@@ -159,10 +158,8 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
         Stationary,
         Ended,
-        Canceled,
     }
 
     public struct Touch
@@ -231,8 +228,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 }
 

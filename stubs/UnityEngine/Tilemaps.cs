@@ -8,7 +8,6 @@ namespace UnityEngine.Tilemaps
     public struct TileData
     {
         public Sprite sprite;
-        public Color color;
     }
 
     public interface ITilemap
@@ -23,12 +22,10 @@ namespace UnityEngine.Tilemaps
     public class Tile : TileBase
     {
         public Sprite sprite;
-        public Color color = Color.white;
 
         public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
         {
             tileData.sprite = sprite;
-            tileData.color = color;
         }
     }
 
