@@ -279,10 +279,19 @@ public class JobTests : Session
     }
 
     [Fact]
-    public void EndWindowOffersRateUsAndExitsToTheHub()
+    public void EndWindowOffersRateUsOrNoAdsAndExitsToTheHub()
     {
         Setup("Extended001", "@E", "Hub", "@.");
         Play(LevelManager.GameMode.Extended, 1);
+        Data.IsRateUs = true;
+        Play(LevelManager.GameMode.Extended, 1);
+        Walk(KeyCode.RightArrow);
+        Host.Wait(3);
+        Assert.False(Has("RateUsButton"));
+        Tap("WindowNoAdsButton");
+        Assert.Equal(1, Logged("Store: no_ads not paid"));
+
+        Data.IsRateUs = false;
         Data.IsNoAds = true;
         Play(LevelManager.GameMode.Extended, 1);
         Walk(KeyCode.RightArrow);
