@@ -63,7 +63,7 @@ namespace UnityEngine
             Time.frameCount++;
 
             List<MonoBehaviour> toStart;
-            while ((toStart = Behaviours().Where(b => b.awoken && !b.started).ToList()).Count > 0)
+            while ((toStart = Behaviours().Where(b => b.awoken && !b.started && b.isActiveAndEnabled).ToList()).Count > 0)
             {
                 foreach (var behaviour in toStart.Where(b => !b.started && b.isActiveAndEnabled))
                 {
@@ -72,10 +72,6 @@ namespace UnityEngine
                     {
                         behaviour.StartCoroutine(routine);
                     }
-                }
-                if (toStart.All(b => !b.isActiveAndEnabled))
-                {
-                    break;
                 }
             }
             SendToStarted("Update");
