@@ -4,13 +4,13 @@ using UnityEngine;
 
 /// <summary>
 /// Starts the game and plays it from commands on standard input, one a line.
-/// Options: --save DIR (or CAVE_SAVE), --maps DIR, --editor LEVEL, --mobile.
+/// Options: --save DIR (or GAME_SAVE), --maps DIR, --editor LEVEL, --mobile.
 /// </summary>
 public static class Program
 {
     public static int Main(string[] args)
     {
-        var save = Environment.GetEnvironmentVariable("CAVE_SAVE") ?? Path.Combine(Environment.CurrentDirectory, "save");
+        var save = Environment.GetEnvironmentVariable("GAME_SAVE") ?? Path.Combine(Environment.CurrentDirectory, "save");
         var maps = Path.Combine(AppContext.BaseDirectory, "maps");
         string editorLevel = null;
         var mobile = false;

@@ -66,7 +66,7 @@ public class NoAdsButton : MonoBehaviour
 			var layerMask = 1 << LayerMask.NameToLayer("NoAdsButton");
 			var hit = Physics2D.Raycast(ray, Vector2.zero, 0, layerMask);
 
-			if (hit.collider != null)
+			if (hit.collider != null && hit.collider.gameObject == gameObject)
 			{
 				if (touch.phase == TouchPhase.Began)
 				{

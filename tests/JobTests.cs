@@ -312,8 +312,11 @@ public class JobTests : Session
     {
         Setup("Hub", "@.");
         Play(LevelManager.GameMode.Custom, 0, "Hub");
+        Data.IsRateUs = true;
+        Play(LevelManager.GameMode.Custom, 0, "Hub");
+        Assert.Equal(2, Engine.Live().Count(go => go.activeInHierarchy && go.GetComponent<NoAdsButton>() != null));
         Tap("NoAdsButton");
-        Assert.NotEqual(0, Logged("Store: no_ads not paid"));
+        Assert.Equal(1, Logged("Store: no_ads not paid"));
         Assert.False(Data.IsNoAds);
         Play(LevelManager.GameMode.Custom, 0, "Present1");
         Tap("BuyGoldButton");

@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public abstract class Session : IDisposable
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "cave-tests", Guid.NewGuid().ToString("N"));
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
     protected string Save => Path.Combine(folder, "save");
 

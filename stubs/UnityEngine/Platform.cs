@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public static string persistentDataPath
         {
-            get => Directory.CreateDirectory(_persistentDataPath ?? Path.Combine(Path.GetTempPath(), "cave-save")).FullName;
+            get => Directory.CreateDirectory(_persistentDataPath ?? Path.Combine(Path.GetTempPath(), "game-save")).FullName;
             set => _persistentDataPath = value;
         }
 
