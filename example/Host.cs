@@ -84,11 +84,13 @@ public static class Host
         Step(1);
     }
 
+    /// <summary>The loaded scenes' names, joined by "+".</summary>
+    public static string LoadedScenes => string.Join("+", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+
     public static string Status()
     {
-        var scenes = string.Join("+", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
         var hero = (Component)Object.FindObjectOfType<Player>() ?? Object.FindObjectOfType<MenuPlayer>();
-        var status = "[" + scenes + "]";
+        var status = "[" + LoadedScenes + "]";
         if (hero != null)
         {
             status += " hero " + hero.transform.position;

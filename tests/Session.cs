@@ -46,7 +46,7 @@ public abstract class Session : IDisposable
 
     protected static DataManager Data => DataManager.Instance;
 
-    protected static string Loaded => string.Join("+", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+    protected static string Loaded => Host.LoadedScenes;
 
     protected static Vector3 Hero => Object.FindObjectOfType<Player>().transform.position;
 

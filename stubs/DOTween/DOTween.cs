@@ -182,7 +182,9 @@ namespace DG.Tweening
         internal static readonly List<Tween> tweens = new List<Tween>();
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            Make(null, () => getter(), v => setter(v), endValue, duration, (a, b, t) => a + (b - a) * t);
+            Make(null, () => getter(), v => setter(v), endValue, duration, Lerp);
+
+        internal static float Lerp(float a, float b, float t) => a + (b - a) * t;
 
         public static Sequence Sequence() => Add(new Sequence { ease = Ease.Linear });
 
@@ -275,36 +277,32 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        private static Tweener Move(Transform t, bool local, Vector3 end, float duration, bool snapping) =>
-            DOTween.Make(t, () => local ? t.localPosition : t.position, v =>
+        private static Vector3 Position(Transform t, bool local) => local ? t.localPosition : t.position;
+
+        private static void SetPosition(Transform t, bool local, Vector3 v)
+        {
+            if (local)
             {
-                if (local)
-                {
-                    t.localPosition = v;
-                }
-                else
-                {
-                    t.position = v;
-                }
-            }, end, duration, (a, b, p) => Snap(Vector3.LerpUnclamped(a, b, p), snapping));
+                t.localPosition = v;
+            }
+            else
+            {
+                t.position = v;
+            }
+        }
+
+        private static Tweener Move(Transform t, bool local, Vector3 end, float duration, bool snapping) =>
+            DOTween.Make(t, () => Position(t, local), v => SetPosition(t, local, v), end, duration, (a, b, p) => Snap(Vector3.LerpUnclamped(a, b, p), snapping));
 
         private static Vector3 Snap(Vector3 v, bool snapping) =>
             snapping ? new Vector3(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y), Mathf.RoundToInt(v.z)) : v;
 
         private static Tweener MoveAxis(Transform t, bool local, bool isX, float end, float duration, bool snapping) =>
-            DOTween.Make(t, () => Axis(local ? t.localPosition : t.position, isX), v =>
+            DOTween.Make(t, () => Axis(Position(t, local), isX), v =>
             {
-                var p = local ? t.localPosition : t.position;
-                p = isX ? new Vector3(v, p.y, p.z) : new Vector3(p.x, v, p.z);
-                if (local)
-                {
-                    t.localPosition = p;
-                }
-                else
-                {
-                    t.position = p;
-                }
-            }, end, duration, (a, b, p) => snapping ? Mathf.RoundToInt(a + (b - a) * p) : a + (b - a) * p);
+                var p = Position(t, local);
+                SetPosition(t, local, isX ? new Vector3(v, p.y, p.z) : new Vector3(p.x, v, p.z));
+            }, end, duration, (a, b, p) => snapping ? Mathf.RoundToInt(DOTween.Lerp(a, b, p)) : DOTween.Lerp(a, b, p));
 
         private static float Axis(Vector3 v, bool isX) => isX ? v.x : v.y;
 
@@ -321,10 +319,10 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(Vector3.one * endValue, duration);
 
         public static Tweener DOScaleX(this Transform t, float endValue, float duration) =>
-            DOTween.Make(t, () => t.localScale.x, v => t.localScale = new Vector3(v, t.localScale.y, t.localScale.z), endValue, duration, (a, b, p) => a + (b - a) * p);
+            DOTween.Make(t, () => t.localScale.x, v => t.localScale = new Vector3(v, t.localScale.y, t.localScale.z), endValue, duration, DOTween.Lerp);
 
         public static Tweener DOScaleY(this Transform t, float endValue, float duration) =>
-            DOTween.Make(t, () => t.localScale.y, v => t.localScale = new Vector3(t.localScale.x, v, t.localScale.z), endValue, duration, (a, b, p) => a + (b - a) * p);
+            DOTween.Make(t, () => t.localScale.y, v => t.localScale = new Vector3(t.localScale.x, v, t.localScale.z), endValue, duration, DOTween.Lerp);
 
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
             DOTween.Make(t, () => t.eulerAngles, v => t.eulerAngles = v, endValue, duration, Vector3.LerpUnclamped);
