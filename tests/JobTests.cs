@@ -413,6 +413,11 @@ public class JobTests : Session
         Host.Press(KeyCode.O);
         Host.Wait(3);
         Assert.Equal("ClassicEnd", Loaded);
+
+        Setup("Hub", "@.");
+        Host.Start("Hub");
+        Host.Step(1);
+        Assert.True(GameLight.Instance.IsAlwaysOn);
     }
 
     [Fact]
