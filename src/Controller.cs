@@ -139,10 +139,9 @@ public class Controller : MonoBehaviour
 
 			if (hit.collider != null)
 			{
-				// Any touch on the pad ends the tutorial; the loop sees the flag and exits on its
-				// next pass.
+				// Any touch on the pad ends the tutorial and stops its loop, the pad's only coroutine.
 				_isInTutorialMode = false;
-				StopCoroutine(TutorialRoutine());
+				StopAllCoroutines();
 
 				// The nearest of the four edge midpoints wins; with several touches the last one
 				// hit decides.

@@ -24,15 +24,15 @@ public class FloatingAudioListenerFollower : MonoBehaviour
         if (_target == null)
             return;
  
-        Vector3 posNoZ = transform.position;
-        // With the z values matched, depth is ignored and only offset.z moves the listener in z.
+        Vector3 posNoZ = transform.position - offset;
+        // With the z values matched, depth is ignored and the listener keeps offset.z from the target.
         posNoZ.z = _target.transform.position.z;
  
         Vector3 targetDirection = (_target.transform.position - posNoZ);
  
         interpVelocity = targetDirection.magnitude * 5f;
  
-        Vector3 endPos = transform.position + targetDirection.normalized * interpVelocity * Time.deltaTime;
+        Vector3 endPos = posNoZ + targetDirection.normalized * interpVelocity * Time.deltaTime;
  
         transform.position = Vector3.Lerp(transform.position, endPos + offset, interpolationFactor);
     }

@@ -17,6 +17,7 @@ public class FrameRandomizer : MonoBehaviour
     private void Start()
     {
         spriteRenderer = GetComponent<SpriteRenderer>();
+        StopAllCoroutines();
         StartCoroutine(RandomizeFrames());
     }
 

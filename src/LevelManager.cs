@@ -179,7 +179,7 @@ public class LevelManager : MonoBehaviour
                 else
                 {
                     // Repeated presses during the fade are ignored by the restartingLevel guard
-                    // inside RestartLevel.
+                    // inside RestartLevel, as inside GoToHub.
                     StartCoroutine(RestartLevel());
                 }
             }
@@ -215,6 +215,12 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public IEnumerator GoToHub()
     {
+        if (restartingLevel)
+        {
+            yield break;
+        }
+        restartingLevel = true;
+
         yield return screenFade.FadeOut();
 
         GameModeToPlay = GameMode.Custom;

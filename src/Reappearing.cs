@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Tilemaps;
 
@@ -24,8 +25,7 @@ public class Reappearing : LevelObject
 
         var splittedName = tile.name.Split('-');
 
-        // float.Parse uses the current culture, so a decimal comma locale would misread "2.5".
-        interval = float.Parse(splittedName[1]);
+        interval = float.Parse(splittedName[1], CultureInfo.InvariantCulture);
         Walkable = splittedName[2] == "on";
 
         TweenMaxAlphaTo(Walkable ? 1 : 0.25f);

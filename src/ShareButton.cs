@@ -143,7 +143,7 @@ public class ShareButton : MonoBehaviour
 	{
 		// The timestamp keeps each saved capture under its own name, so no earlier file is
 		// overwritten.
-		string screenShotPath = Application.persistentDataPath + "/" + DateTime.Now.ToString("dd-MM-yyyy_HH:mm:ss") + "_" + ScreenshotName;
+		string screenShotPath = Application.persistentDataPath + "/" + DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + "_" + ScreenshotName;
 		System.IO.File.WriteAllBytes(screenShotPath, screenshot.EncodeToPNG());
 		StartCoroutine(DelayedShare_Image( screenShotPath));
 	}

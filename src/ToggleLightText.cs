@@ -19,10 +19,11 @@ public class ToggleLightText : MonoBehaviour
 
     private void Start()
     {
-        // Destroy takes effect at the end of the frame, so the shake tween below still starts.
+        // Destroy takes effect at the end of the frame, so it returns before the shake tween starts.
         if (!LevelManager.Instance.IsNeedTutorial)
         {
             Destroy(gameObject);
+            return;
         }
 
         transform.DOShakePosition(1.5f, vibrato: 10, randomness: 90, snapping: false, fadeOut: true).SetLoops(-1);

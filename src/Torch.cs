@@ -107,6 +107,7 @@ public class Torch : MonoBehaviour
 		
 		_collider.enabled = true;
 		gameObject.SetActive(true);
+		transform.DOKill();
 		transform.DOLocalMove(_originalPosition, 1);
 		_spriteRenderer.sprite = _releasedSprite;
 	}

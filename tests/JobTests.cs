@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -95,6 +96,9 @@ public class JobTests : Session
         Host.Wait(2);
         Assert.Equal(Hero.x, Host.Find("Main Camera").transform.position.x, 1);
         Assert.Equal(Hero.x, Host.Find("AudioListener").transform.position.x, 1);
+        Host.Find("AudioListener").GetComponent<FloatingAudioListenerFollower>().offset = new Vector3(0, 0, -10);
+        Host.Wait(1);
+        Assert.Equal(Hero.z - 10, Host.Find("AudioListener").transform.position.z, 1);
     }
 
     [Fact]
@@ -165,7 +169,10 @@ public class JobTests : Session
         Assert.Equal(Cell(5, 0), Hero);
         Assert.False(LevelManager.Instance.Lost);
 
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Play(LevelManager.GameMode.Extended, 4);
+        CultureInfo.CurrentCulture = culture;
         Walk(KeyCode.RightArrow);
         Assert.False(LevelManager.Instance.Lost);
         Host.Wait(2);
