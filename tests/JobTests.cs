@@ -170,7 +170,10 @@ public class JobTests : Session
         Assert.False(LevelManager.Instance.Lost);
 
         var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
         Play(LevelManager.GameMode.Extended, 4);
         CultureInfo.CurrentCulture = culture;
         Walk(KeyCode.RightArrow);

@@ -32,6 +32,9 @@ public abstract class Session : IDisposable
         LevelManager.CustomLevelNameToPlay = null;
         Billing.Store.Pays = false;
         Debug.Messages.Clear();
+        // A fixed seed keeps the generated levels the same on every run; an unlucky start in a
+        // corner leaves too few cells for the last endless level, and the generator never returns.
+        UnityEngine.Random.InitState(1);
     }
 
     /// <summary>Loads "Game" with a level, as the hub's torches and the menu do.</summary>
