@@ -10,13 +10,13 @@ public class CameraFollowPlayer : MonoBehaviour
 	[SerializeField] private float boundsWidth;
 	private Camera camera;
 	private Tilemap tilemap;
-	private Tilemap tilemap2;
+	private Tilemap objectsTilemap;
 
 	void Start()
 	{
 		camera = GetComponent<Camera>();
 		tilemap = GameObject.FindGameObjectWithTag("LevelTilemap").GetComponent<Tilemap>();
-		tilemap2 = GameObject.FindGameObjectWithTag("LevelObjects").GetComponent<Tilemap>();
+		objectsTilemap = GameObject.FindGameObjectWithTag("LevelObjects").GetComponent<Tilemap>();
 		tilemap.CompressBounds();
 	}
 
@@ -25,8 +25,8 @@ public class CameraFollowPlayer : MonoBehaviour
 		// Rounding the current position only sets z, because x and y are replaced just below.
 		var targetPos = new Vector3(Mathf.RoundToInt(transform.position.x),Mathf.RoundToInt(transform.position.y), Mathf.RoundToInt(transform.position.z));
 
-		var mapMaxX = Mathf.Max(tilemap.localBounds.max.x, tilemap2.localBounds.max.x);
-		var mapMinY = Mathf.Min(tilemap.localBounds.min.y, tilemap2.localBounds.min.y);
+		var mapMaxX = Mathf.Max(tilemap.localBounds.max.x, objectsTilemap.localBounds.max.x);
+		var mapMinY = Mathf.Min(tilemap.localBounds.min.y, objectsTilemap.localBounds.min.y);
 		// maxX keeps the right screen edge within the map plus boundsWidth; the floor of 0 stops a
 		// narrow map from giving a bound below the left clamp.
 		var maxX = Mathf.Max(mapMaxX - (camera.orthographicSize * camera.aspect) + boundsWidth, 0);

@@ -204,7 +204,7 @@ public class GameLight : MonoBehaviour
         }
     }
 
-    void go(float v)
+    void SetLight(float v)
     {
         Light = v;
     }

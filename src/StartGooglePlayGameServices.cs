@@ -22,8 +22,8 @@ public class StartGooglePlayGameServices : MonoBehaviour {
                     // Every successful sign-in reports all found secrets again; 100 marks each
                     // complete.
                     foreach (var foundSecretName in DataManager.Instance.FoundSecretNames) {
-                        Social.ReportProgress(Secret.SecretsGoogleIds[foundSecretName], 100, (success2) => {
-                            Debug.Log(foundSecretName + " google play achievement succuss: " + success2);
+                        Social.ReportProgress(Secret.SecretsGoogleIds[foundSecretName], 100, (reported) => {
+                            Debug.Log(foundSecretName + " google play achievement succuss: " + reported);
                         });
                     }
                 }
