@@ -36,13 +36,13 @@ public class InfinityLevel : MonoBehaviour
         if (infinityLevel >= DataManager.PRESENT_MAX_LEVEL_FACTOR)
             infinityLevel = DataManager.PRESENT_MAX_LEVEL_FACTOR;
 
-        // For infinityLevel 5: min 15, max 25, stepsBetweenPaths 2 by integer division,
-        // minPathsCount 50.
-        var min = 10 + infinityLevel;
-        var max = 20 + infinityLevel;
-        var allowedFlexibility = infinityLevel;
-        var stepsBetweenPaths = max / 10;
-        var minPathsCount = max * 2;
+        // For infinityLevel 5: size 15, mainLaneLength 25, minBranchLength 2 by integer division,
+        // maxBranchLength 50.
+        var size = 10 + infinityLevel;
+        var mainLaneLength = 20 + infinityLevel;
+        var maxBranches = infinityLevel;
+        var minBranchLength = mainLaneLength / 10;
+        var maxBranchLength = mainLaneLength * 2;
 
         var isLastLevel = LevelManager.IsInPresent1 && DataManager.Instance.Present1Level == DataManager.PRESENT_1_LEVELS_AMOUNT ||
                           LevelManager.IsInPresent2 && DataManager.Instance.Present2Level == DataManager.PRESENT_2_LEVELS_AMOUNT;
@@ -73,7 +73,7 @@ public class InfinityLevel : MonoBehaviour
         {
             genResult = isFirstLobbyLevel
                 ? RandomLevelGenerator.GetLobbyLevel(levelsAmount)
-                : RandomLevelGenerator.Next(min, min, max, allowedFlexibility, stepsBetweenPaths, minPathsCount, isLastLevel, 1000);
+                : RandomLevelGenerator.Next(size, size, mainLaneLength, maxBranches, minBranchLength, maxBranchLength, isLastLevel, 1000);
         } while (!RandomLevelGenerator.IsOk());
         
         for (int y = 0; y < RandomLevelGenerator.Height; ++y)
@@ -110,11 +110,11 @@ public class InfinityLevel : MonoBehaviour
 
         var torchScript = torch.GetComponent<LevelTorch>();
 
-        var presentNumber = LevelManager.IsInPresent1 ? "Present1" : "Present2";
+        var presentLevelName = LevelManager.IsInPresent1 ? "Present1" : "Present2";
         var nextLevel = LevelManager.IsInPresent1 ? DataManager.Instance.Present1Level + 1 : DataManager.Instance.Present2Level + 1;
         // Torch 0 leads to the next level; torch n jumps n*10 - 2 past it, e.g. next level 4 gives
         // 4, 12, 22.
-        torchScript.SetParams(LevelManager.GameMode.Custom, nextLevel + _torchCounter * 10 - (_torchCounter != 0 ? 2 : 0), presentNumber); // -2 для того, чтобы левелы на факелах не повторялись
+        torchScript.SetParams(LevelManager.GameMode.Custom, nextLevel + _torchCounter * 10 - (_torchCounter != 0 ? 2 : 0), presentLevelName); // -2 для того, чтобы левелы на факелах не повторялись
         
         // Shifted by 1.5 units on both axes from the cell corner to line up with the tile.
         torch.transform.localPosition = _tilemap.CellToWorld(new Vector3Int(posX, posY, 0)) - new Vector3(1.5f, 1.5f);
