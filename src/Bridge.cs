@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Tilemaps;
 using DG.Tweening;
-using DG.Tweening.Core;
 
 /// <summary>
 /// Coloured bridge. A button of the same colour flips whether it is walkable, and its light alpha
@@ -45,8 +44,8 @@ public class Bridge : LevelObject
     void TweenMaxAlphaTo(float to)
     {
         // Tweens MaxAlpha through getter and setter over 0.5 seconds.
-        DOTween.To(new DOGetter<float>(()=> affectedByLight.MaxAlpha),
-            (float v)=>
+        DOTween.To(() => affectedByLight.MaxAlpha,
+            v =>
             {
                 affectedByLight.MaxAlpha = v;
             },

@@ -401,7 +401,6 @@ public class LevelManager : MonoBehaviour
 
     public bool IsTileWalkable(Vector3 position)
     {
-        LevelObject _;
         return IsTileWalkable(position, out _);
     }
 

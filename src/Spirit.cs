@@ -166,14 +166,13 @@ public class Spirit : LevelObject
             {
                 // Picks the nearest remaining candle; Aggregate needs a non-empty list, guaranteed
                 // by the count check.
-                var closestCandle = (from candle in candles
-                                     select new
-                                     {
-                                         candle,
-                                         distance = Vector2.Distance(candle.transform.position, transform.position)
-                                     }).Aggregate((candle1, candle2) => candle1.distance < candle2.distance ? candle1 : candle2).candle;
+                var nextCandle = (from candle in candles
+                                  select new
+                                  {
+                                      candle,
+                                      distance = Vector2.Distance(candle.transform.position, transform.position)
+                                  }).Aggregate((candle1, candle2) => candle1.distance < candle2.distance ? candle1 : candle2).candle;
 
-                var nextCandle = closestCandle;
                 var nextCandlePos = nextCandle.transform.position;
 
                 var tween = FlyTo(nextCandlePos);
@@ -223,8 +222,7 @@ public class Spirit : LevelObject
         // Duration scales with distance so the speed is constant at movementSpeed units per
         // second.
         var distance = (nextCandlePos - transform.position).magnitude;
-        var tween = transform.DOMove(nextCandlePos, distance / movementSpeed);
-        return tween;
+        return transform.DOMove(nextCandlePos, distance / movementSpeed);
     }
 
 
