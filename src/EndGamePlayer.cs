@@ -28,7 +28,7 @@ public class EndGamePlayer : MonoBehaviour
 		animator.SetTrigger("MoveRight");
 		// Ten 0.3 s moves of 11 units each shift the player 110 units to the right.
 		for (int i = 0; i < 10; ++i)
-			yield return transform.DOMoveX(transform.position.x + 11, 0.3f).SetEase(Ease.InOutQuad).WaitForCompletion();
+			yield return transform.DOMoveX(transform.position.x + Player.TileWidth, 0.3f).SetEase(Ease.InOutQuad).WaitForCompletion();
 		
 		animator.SetTrigger("MoveDown");
 		

@@ -80,7 +80,7 @@ public class MenuPlayer : MonoBehaviour
         animator.SetTrigger($"Move{animation}");
 
         // One step is 11 units across or 9 units up; from (0,0) a right step targets (11,0).
-        var moveTarget = transform.position + new Vector3(x * 11, y * 9, 0);
+        var moveTarget = transform.position + new Vector3(x * Player.TileWidth, y * Player.TileHeight, 0);
 
         if (IsTileReachable(moveTarget))
         {
